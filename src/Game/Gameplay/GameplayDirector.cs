@@ -468,7 +468,7 @@ namespace Game.Gameplay
             ScaryManager.StartGameplay();
 
             yield return new WaitForSeconds(1.0f);
-            view.Close(true);
+            view.Close();
 
             yield return new WaitForSeconds(0.5f);
             InputController.EnableLookControl(true);

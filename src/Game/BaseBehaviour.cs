@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Game
+{
+    public class BaseBehaviour : MonoBehaviour
+    {
+        public void SetActive(bool isActive)
+        {
+            gameObject.SetActive(isActive);
+        }
+
+        protected virtual void OnUpdate()
+        {
+        }
+
+        private void Update()
+        {
+            OnUpdate();
+        }
+    }
+}

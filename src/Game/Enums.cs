@@ -1,0 +1,21 @@
+namespace Game
+{
+    public enum EDifficulty
+    {
+        DEBUG,
+        CHICKEN,
+        NORMAL
+    }
+
+    public enum EGameMode
+    {
+        UNKNOWN,
+        NORMAL
+    }
+
+    public enum EControllerType
+    {
+        Unknown,
+        Gamepad
+    }
+}

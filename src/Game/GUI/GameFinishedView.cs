@@ -1,0 +1,6 @@
+namespace Game.GUI
+{
+    public class GameFinishedView : View
+    {
+    }
+}

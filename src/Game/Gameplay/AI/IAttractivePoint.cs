@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.Gameplay.AI
+{
+    public interface IAttractivePoint
+    {
+        Transform Transform { get; }
+    }
+}
