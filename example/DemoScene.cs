@@ -38,7 +38,7 @@ public static class DemoScene
         Add<TutorialManager>("TutorialManager", director, Vector3.zero);
         Add<Player>("Player", director, Vector3.zero);
 
-        Enemy enemy = Add<Enemy>("Enemy", director, Vector3.zero);
+        Enemy enemy = Add<Enemy>("Enemy", director, new Vector3(20, 0, 0));
         enemy.gameObject.AddComponent<NavMeshAgent>();
         Set(enemy.gameObject.AddComponent<HDK_AIZombieStateMachine>(), "m_Waypoints", new[]
         {

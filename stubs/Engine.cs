@@ -16,6 +16,8 @@ namespace UnityEngine
         public static void PlayFrame(float length)
         {
             s_InFrame = true;
+            // Coroutines started in this frame resume from the next one.
+            Coroutine[] running = Coroutine.s_Running.ToArray();
             Time.deltaTime = length * Time.timeScale;
             Time.timeSinceLevelLoad += Time.deltaTime;
 
@@ -33,7 +35,7 @@ namespace UnityEngine
                     Send(behaviour, "Update");
             foreach (NavMeshAgent agent in Active<NavMeshAgent>())
                 agent.Move();
-            foreach (Coroutine coroutine in Coroutine.s_Running.ToArray())
+            foreach (Coroutine coroutine in running)
             {
                 if (!coroutine.m_Owner.gameObject.activeInHierarchy)
                     coroutine.m_Done = true;

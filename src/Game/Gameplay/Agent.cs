@@ -6,7 +6,7 @@ namespace Game.Gameplay
 {
     public class Agent : GameplayObject
     {
-        public NavMeshAgent NavMeshAgent { get; private set; }
+        public NavMeshAgent NavMeshAgent { get { return GetComponent<NavMeshAgent>(); } }
         public List<Component> Components { get; private set; }
         public Vector3 Position { get { return transform.position; } }
         public virtual float Speed { get { return NavMeshAgent.speed; } }
@@ -37,7 +37,6 @@ namespace Game.Gameplay
         {
             base.OnInitialized();
 
-            NavMeshAgent = GetComponent<NavMeshAgent>();
             Components = new List<Component>(GetComponentsInChildren<Component>(true));
         }
 
