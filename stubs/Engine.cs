@@ -11,7 +11,7 @@ namespace UnityEngine
     // The one stand-in-only call: the engine itself would drive these frames.
     public static class Engine
     {
-        private static bool s_InFrame;
+        internal static bool s_InFrame;
 
         public static void PlayFrame(float length)
         {
@@ -66,8 +66,6 @@ namespace UnityEngine
             Coroutine.s_Running.Clear();
             Time.timeSinceLevelLoad = 0;
         }
-
-        internal static bool InFrame { get { return s_InFrame; } }
 
         internal static List<T> Active<T>()
         {
@@ -191,7 +189,7 @@ namespace UnityEngine.SceneManagement
             LoadedSceneName = sceneName;
             Debug.Log("[engine] scene loaded: " + sceneName);
             s_Pending = true;
-            if (!Engine.InFrame)
+            if (!Engine.s_InFrame)
                 Engine.Unload();
         }
     }
