@@ -88,14 +88,16 @@ public class HDK_AIZombieState_TargetLost : HDK_AIZombieState
             return AIStateType.Pursuit;
         }
 
+        bool hadDestination = m_Destination != Vector3.zero;
         TrySpawnTrap();
 
         // Vector3.zero marks "no destination": no usable waypoint was found, or a trap was just
-        // spawned.
+        // spawned and TrySpawnTrap has already rolled whether to plan another.
         if (m_Destination == Vector3.zero)
         {
             // End of pursuit search, go back to patrol
-            _zombieStateMachine.IsTrapSpawnPlanned = true; // plan trap
+            if (!hadDestination)
+                _zombieStateMachine.IsTrapSpawnPlanned = true; // plan trap
             return AIStateType.Alerted; // return to alerted state if destination is zero
         }
 
@@ -164,7 +166,8 @@ public class HDK_AIZombieState_TargetLost : HDK_AIZombieState
     private void LoadWaypoints()
     {
         // A player who is not hiding leaves m_Waypoints empty, so the navmesh fallback is used
-        // instead.
+        // instead. Spots left from an earlier search are dropped first.
+        m_Waypoints.Clear();
         var hidingPlace = m_PlayerTarget.HidingPlace;
         if (hidingPlace == null)
         {

@@ -74,6 +74,12 @@ public class EnemyTests : SceneTest
         Assert.Equal(crossed, door.IsOpen);
         Assert.Equal(!crossed, Enemy.NavMeshAgent.isOnOffMeshLink);
 
+        // A refused door is tried again, and crossed once it lets the enemy through.
+        DemoScene.Set(door, "m_IsLocked", false);
+        DemoScene.Set(door, "m_IsUsableByAI", true);
+        Play(2.3f);
+        Assert.True(Enemy.Position.x < 6.5f);
+
         Enemy.TeleportTo(new Vector3(0, 0, 9));
         Assert.False(Enemy.NavMeshAgent.isOnOffMeshLink);
     }
@@ -106,13 +112,19 @@ public class EnemyTests : SceneTest
         Assert.Equal(distance, Zombie.AudioThreat.distance, 3);
     }
 
-    [Fact]
-    public void TargetLost_FromTheStart_SearchesItsSpotAndDropsATrapThere()
+    [Theory]
+    [InlineData(0.0f)]
+    [InlineData(1.0f)]
+    public void TargetLost_FromTheStart_SearchesItsSpotAndDropsATrapThere_PlanningOneByChance(float chance)
     {
-        Start();
+        Build();
+        AddProbes();
+        DemoScene.Set(Find<HDK_AIZombieState_TargetLost>(), "m_PatrolTrapChance", chance);
+        Play(0.25f);
         Play(6.0f);
 
         Assert.False(Director.TrapsManager.IsPositionValid(new Vector3(20, 0, 0)));
+        Assert.Equal(chance > 0, Zombie.IsTrapSpawnPlanned);
     }
 
     [Fact]
@@ -130,6 +142,12 @@ public class EnemyTests : SceneTest
 
         Play(5.0f);
         Assert.False(Director.TrapsManager.IsPositionValid(new Vector3(2, 0, 5)));
+
+        // Searching again once the player is out, the zombie keeps no spot of the hiding place.
+        Find<HidingPlace>().Interact(Director.Player);
+        Enemy.TeleportTo(new Vector3(10, 0, 5));
+        Play(5.5f);
+        Assert.False(Director.TrapsManager.IsPositionValid(new Vector3(10, 0, 5)));
     }
 
     [Theory]

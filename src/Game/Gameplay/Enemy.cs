@@ -188,8 +188,8 @@ namespace Game.Gameplay
 
         /// <summary>
         /// If the link has no door usable by AI, or the door refuses to open, the field is cleared
-        /// while the agent is still on the link. OnUpdate then starts a new attempt on the next
-        /// frame.
+        /// on the next frame, after StartCoroutine has stored it, while the agent is still on the
+        /// link. OnUpdate then starts a new attempt.
         /// </summary>
         private IEnumerator TraverseOffMeshLink_Coroutine()
         {
@@ -198,6 +198,7 @@ namespace Game.Gameplay
 
             if (door == null || !door.IsUsableByAI)
             {
+                yield return null;
                 m_OffMeshLinkCoroutine = null;
                 yield break;
             }
@@ -212,6 +213,7 @@ namespace Game.Gameplay
 
                 if (!canInteract)
                 {
+                    yield return null;
                     m_OffMeshLinkCoroutine = null;
                     yield break;
                 }

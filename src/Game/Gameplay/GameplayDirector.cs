@@ -430,7 +430,7 @@ namespace Game.Gameplay
 
         private void StoreAttempt()
         {
-            UserSettings.SetAttempts(1);
+            UserSettings.SetAttempts(Attempt);
         }
 
         private void ResetGameplay()
