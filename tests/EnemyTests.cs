@@ -120,8 +120,7 @@ public class EnemyTests : SceneTest
         Build();
         AddProbes();
         DemoScene.Set(Find<HDK_AIZombieState_TargetLost>(), "m_PatrolTrapChance", chance);
-        Play(0.25f);
-        Play(6.0f);
+        Play(6.25f);
 
         Assert.False(Director.TrapsManager.IsPositionValid(new Vector3(20, 0, 0)));
         Assert.Equal(chance > 0, Zombie.IsTrapSpawnPlanned);
