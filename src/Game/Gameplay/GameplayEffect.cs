@@ -42,7 +42,7 @@ namespace Game.Gameplay
 
             m_Duration -= Time.deltaTime;
             // Deactivation happens only once the remaining time drops below zero.
-            if (m_Duration >0 || m_Duration == 0)
+            if (m_Duration >= 0)
                 return;
 
             Deactivate();
