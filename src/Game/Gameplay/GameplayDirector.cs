@@ -491,12 +491,11 @@ namespace Game.Gameplay
 
         private EControllerType GetControllerType()
         {
-            var scene = Scene;
             // Scene is null until ISceneObject.Initialize has run.
-            if (scene == null)
+            if (Scene == null)
                 return EControllerType.Unknown;
 
-            return scene.InputController.Type;
+            return Scene.InputController.Type;
         }
 
         private void SetupLookSettings()
