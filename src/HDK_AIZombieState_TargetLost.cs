@@ -174,7 +174,7 @@ public class HDK_AIZombieState_TargetLost : HDK_AIZombieState
             return;
         }
 
-        foreach (var waypoint in m_PlayerTarget.HidingPlace.AIWaypoints)
+        foreach (var waypoint in hidingPlace.AIWaypoints)
         {
             m_Waypoints.Add(waypoint.Position);
         }
@@ -205,11 +205,10 @@ public class HDK_AIZombieState_TargetLost : HDK_AIZombieState
         }
 
         // Otherwise sample the navmesh around the current position
-        var hit = new NavMeshHit();
+        NavMeshHit hit;
         // With no hiding-place waypoints, the nearest navmesh point within 2 units of the zombie
         // becomes its only search spot.
-        var result = NavMesh.SamplePosition(transform.position, out hit, 2f, _stateMachine.navAgent.areaMask);
-        if (result)
+        if (NavMesh.SamplePosition(transform.position, out hit, 2f, _stateMachine.navAgent.areaMask))
         {
             return hit.position;
         }
